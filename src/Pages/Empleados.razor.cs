@@ -20,6 +20,7 @@ namespace BlazorCrud.Client.Pages
 {
     [Authorize(Roles = "Administrador")]
     [Route("/empleados")]
+    [Route("/personas")]
     public partial class Empleados
     {
         [Inject]

@@ -5,7 +5,6 @@ using System.Text.Json;
 using Newtonsoft.Json;
 using HttpClient = System.Net.Http.HttpClient;
 
-using EPPlus.Core.Extensions;
 using Newtonsoft.Json.Serialization;
 using CsvHelper;
 using BlazorCrud.Shared;

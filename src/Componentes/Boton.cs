@@ -10,7 +10,7 @@ namespace BlazorCrud.Client.Componentes
     /// This component renders a single demo button and has no parameters. The injected JS runtime
     /// is never called.
     /// </summary>
-    public class Component : ComponentBase
+    public class Boton : ComponentBase
     {
         [Inject]
         private IJSRuntime JSRuntime { get; set; }

@@ -1,0 +1,7 @@
+namespace BlazorCrud.Shared
+{
+    public class CorrelativoReciboDTO
+    {
+        public string RECIBO { get; set; }
+    }
+}

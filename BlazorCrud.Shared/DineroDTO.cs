@@ -1,0 +1,8 @@
+namespace BlazorCrud.Shared
+{
+    public class DineroDTO
+    {
+        public int CODIGO_CAJA { get; set; }
+        public decimal MONTO { get; set; }
+    }
+}
