@@ -1,7 +1,10 @@
 using Blazored.SessionStorage;
 using Bunit;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using System.Globalization;
 
 namespace BlazorCrud.Tests
 {
@@ -17,10 +20,13 @@ namespace BlazorCrud.Tests
 
         protected ConServidor()
         {
+            // bUnit's placeholder would keep the program's own authorization service out.
+            Services.RemoveAll<IAuthorizationService>();
             BlazorCrud.Client.Program.ConfigurarServicios(Services, "http://localhost/");
             Services.AddScoped(_ => Servidor.CreateClient());
             Services.AddSingleton<ISessionStorageService>(Sesion);
             JSInterop.Mode = JSRuntimeMode.Loose;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         }
 
         protected T Servicio<T>() where T : notnull => Services.GetRequiredService<T>();
