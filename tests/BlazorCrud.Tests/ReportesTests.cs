@@ -21,11 +21,11 @@ namespace BlazorCrud.Tests
                 cut.Find("tbody tr").QuerySelectorAll("td").Select(td => td.TextContent));
 
             cut.FindAll("button").Single(b => b.TextContent == "Siguiente").Click();
-            Assert.Equal(new[] { "Sofia Cruz", "Andres Mejia" }, PrimeraColumna(cut));
-            Assert.Contains(cut.FindAll("button"), b => b.TextContent == "Anterior");
+            cut.WaitForAssertion(() => Assert.Equal(new[] { "Sofia Cruz", "Andres Mejia" }, PrimeraColumna(cut)), Espera);
+            Assert.Equal("Anterior", cut.Find("button").TextContent);
 
             cut.Find("input").Input("MAR");
-            Assert.Equal(new[] { "Ana Martinez", "Maria Rodriguez" }, PrimeraColumna(cut));
+            cut.WaitForAssertion(() => Assert.Equal(new[] { "Ana Martinez", "Maria Rodriguez" }, PrimeraColumna(cut)), Espera);
             Assert.Empty(cut.FindAll("button"));
         }
 
@@ -40,11 +40,12 @@ namespace BlazorCrud.Tests
                 cut.Find("tbody tr").QuerySelectorAll("td").Select(td => td.TextContent));
 
             cut.FindAll("button").Single(b => b.TextContent == "Siguiente").Click();
+            cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("button").Count), Espera);
             cut.FindAll("button").Single(b => b.TextContent == "Siguiente").Click();
-            Assert.Equal(5, cut.FindAll("tbody tr").Count);
+            cut.WaitForAssertion(() => Assert.Equal(5, cut.FindAll("tbody tr").Count), Espera);
 
             cut.Find("input").Input("ana");
-            Assert.Equal(new[] { "F-00001", "F-00002", "F-00007", "F-00008" }, PrimeraColumna(cut));
+            cut.WaitForAssertion(() => Assert.Equal(new[] { "F-00001", "F-00002", "F-00007", "F-00008" }, PrimeraColumna(cut)), Espera);
         }
 
         [Fact]
@@ -55,10 +56,10 @@ namespace BlazorCrud.Tests
             Assert.Contains("90.125,00", cut.Markup);
 
             cut.FindAll("button").Single(b => b.TextContent == "Siguiente").Click();
-            Assert.Equal(new[] { "C-0013", "C-0014" }, PrimeraColumna(cut));
+            cut.WaitForAssertion(() => Assert.Equal(new[] { "C-0013", "C-0014" }, PrimeraColumna(cut)), Espera);
 
             cut.Find("input").Input("papeleria");
-            Assert.Equal(new[] { "C-0004" }, PrimeraColumna(cut));
+            cut.WaitForAssertion(() => Assert.Equal(new[] { "C-0004" }, PrimeraColumna(cut)), Espera);
         }
 
         [Fact]
@@ -95,7 +96,7 @@ namespace BlazorCrud.Tests
 
             cut.Find(".modal-footer button").Click();
 
-            Assert.Equal("http://localhost/Index", Servicio<NavigationManager>().Uri);
+            cut.WaitForAssertion(() => Assert.Equal("http://localhost/Index", Servicio<NavigationManager>().Uri), Espera);
         }
     }
 }
