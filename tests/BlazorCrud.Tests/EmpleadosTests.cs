@@ -126,10 +126,18 @@ namespace BlazorCrud.Tests
             cut.WaitForAssertion(() => JSInterop.VerifyInvoke("exportToExcel"), Espera);
             Assert.Equal($"Listado {DateTime.Now:dd-MM-yyyy}", JSInterop.VerifyInvoke("exportToExcel").Arguments[0]);
 
+            var original = Console.Out;
             var consola = new StringWriter();
-            Console.SetOut(consola);
-            cut.FindComponent<Boton>().Find("button").Click();
-            cut.WaitForAssertion(() => Assert.Contains("Se hizo clic en el botón del componente", consola.ToString()), Espera);
+            Console.SetOut(TextWriter.Synchronized(consola));
+            try
+            {
+                cut.FindComponent<Boton>().Find("button").Click();
+                cut.WaitForAssertion(() => Assert.Contains("Se hizo clic en el botón del componente", consola.ToString()), Espera);
+            }
+            finally
+            {
+                Console.SetOut(original);
+            }
         }
 
         [Fact]
