@@ -160,6 +160,9 @@ namespace BlazorCrud.Tests
             edicion.Find("form").Submit();
             edicion.WaitForAssertion(async () => Assert.Equal(31000, (await Servicio<IEmpleadoService>().Buscar(2)).Sueldo), Espera);
             Assert.Equal("empleados", edicion.Find("a.btn-warning").GetAttribute("href"));
+            Assert.Equal("No existe el empleado 9", (await Assert.ThrowsAsync<Exception>(() => Servicio<IEmpleadoService>().Buscar(9))).Message);
+            await Assert.ThrowsAsync<Exception>(() => Servicio<IEmpleadoService>().Editar(new EmpleadoDTO { IdEmpleado = 9 }));
+            await Assert.ThrowsAsync<Exception>(() => Servicio<IEmpleadoService>().Eliminar(9));
         }
     }
 }
