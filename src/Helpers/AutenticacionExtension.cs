@@ -11,6 +11,7 @@ namespace BlazorCrud.Client.Helpers
     /// </summary>
     public class AutenticacionExtension : AuthenticationStateProvider
     {
+        private const string ClaveSesion = "sesionUsuario";
         private readonly ISessionStorageService _sessionStorage;
         private readonly ClaimsPrincipal _sinInformacion = new ClaimsPrincipal(new ClaimsIdentity());
 
@@ -21,13 +22,13 @@ namespace BlazorCrud.Client.Helpers
 
         public async Task ActualizarEstadoAutenticacion(UsuarioDTO usuarioSesion)
         {
-            await _sessionStorage.GuardarStorage("sesionUsuario", usuarioSesion);
+            await _sessionStorage.GuardarStorage(ClaveSesion, usuarioSesion);
             NotifyAuthenticationStateChanged(Task.FromResult(new AuthenticationState(CrearPrincipal(usuarioSesion))));
         }
 
         public override async Task<AuthenticationState> GetAuthenticationStateAsync()
         {
-            var usuario = await _sessionStorage.ObtenerStorage<UsuarioDTO>("sesionUsuario");
+            var usuario = await _sessionStorage.ObtenerStorage<UsuarioDTO>(ClaveSesion);
             return new AuthenticationState(CrearPrincipal(usuario));
         }
 
