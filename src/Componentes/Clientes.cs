@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using BlazorCrud.Client.Services;
@@ -112,12 +113,11 @@ namespace BlazorCrud.Client.Componentes
             builder.AddMarkupContent(13, "<label style=\"font-size: 18px\">Total Deuda:</label>\r\n    ");
             builder.OpenElement(14, "label");
             builder.AddAttribute(15, "style", "font-size: 18px; color: #007bff; font-weight: bold;");
-            // N2 formats with the current culture's separators, then the three Replace calls swap
-            // them via a placeholder. Under an invariant or en-US culture 1234567.5 becomes
+            // N2 formats with the invariant culture's separators, whatever the browser's culture,
+            // then the three Replace calls swap them via a placeholder: 1234567.5 becomes
             // "1,234,567.50" and then "1.234.567,50". Swapping directly would merge the two
-            // separators, so the "X" step is needed. Under a culture that already uses "." for
-            // thousands, the swap reverses the result.
-            builder.AddContent(16, String.Format("{0:N2}", totalDeudaTotal).Replace(",", "X").Replace(".", ",").Replace("X", "."));
+            // separators, so the "X" step is needed.
+            builder.AddContent(16, String.Format(CultureInfo.InvariantCulture, "{0:N2}", totalDeudaTotal).Replace(",", "X").Replace(".", ",").Replace("X", "."));
             builder.CloseElement();
             builder.AddMarkupContent(17, "\r\n\r\n\r\n    ");
 
@@ -146,7 +146,7 @@ namespace BlazorCrud.Client.Componentes
 
                 builder.OpenElement(31, "td");
                 builder.AddAttribute(32, "style", "font-size: 12px");
-                builder.AddContent(33, String.Format("{0:N2}", cliente.TOTAL_DEUDA).Replace(",", "X").Replace(".", ",").Replace("X", "."));
+                builder.AddContent(33, String.Format(CultureInfo.InvariantCulture, "{0:N2}", cliente.TOTAL_DEUDA).Replace(",", "X").Replace(".", ",").Replace("X", "."));
                 builder.CloseElement();
 
                 builder.CloseElement();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using BlazorCrud.Client.Services;
@@ -148,10 +149,10 @@ namespace BlazorCrud.Client.Componentes
 
                 builder.OpenElement(34, "td");
                 builder.AddAttribute(35, "style", "font-size: 12px");
-                // The culture-format N2 output has its separators swapped through the "X"
-                // placeholder. Under an invariant culture 1234.5 becomes "1.234,50". Replacing
+                // The invariant N2 output has its separators swapped through the "X"
+                // placeholder, whatever the browser's culture: 1234.5 becomes "1.234,50". Replacing
                 // directly without the placeholder would merge both separators into one symbol.
-                builder.AddContent(36, String.Format("{0:N2}", cliente.MONTO).Replace(",", "X").Replace(".", ",").Replace("X", "."));
+                builder.AddContent(36, String.Format(CultureInfo.InvariantCulture, "{0:N2}", cliente.MONTO).Replace(",", "X").Replace(".", ",").Replace("X", "."));
                 builder.CloseElement();
                 builder.AddMarkupContent(37, "\r\n                    ");
 

@@ -147,9 +147,9 @@ namespace BlazorCrud.Client.Componentes
 
         private static string FormatearMonto(decimal monto)
         {
-            // Swaps separators through a placeholder: under a culture printing 1,234.50 the result
-            // is 1.234,50. The result depends on the current culture's own separators.
-            return string.Format("{0:N2}", monto).Replace(",", "X").Replace(".", ",").Replace("X", ".");
+            // Swaps the invariant culture's separators through a placeholder, whatever the browser's
+            // culture: 1,234.50 becomes 1.234,50.
+            return string.Format(CultureInfo.InvariantCulture, "{0:N2}", monto).Replace(",", "X").Replace(".", ",").Replace("X", ".");
         }
 
         protected override async Task OnInitializedAsync()

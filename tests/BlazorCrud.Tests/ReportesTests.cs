@@ -1,6 +1,7 @@
 using BlazorCrud.Client.Componentes;
 using Bunit;
 using Microsoft.AspNetCore.Components;
+using System.Globalization;
 using Xunit;
 
 namespace BlazorCrud.Tests
@@ -13,6 +14,8 @@ namespace BlazorCrud.Tests
         [Fact]
         public void ClientesSumaLasDeudasNoAnuladasBuscaYPagina()
         {
+            // A browser culture that already writes 1.234,50 must not swap the amounts back.
+            CultureInfo.CurrentCulture = new CultureInfo("es-ES");
             var cut = Render<Clientes>();
             cut.WaitForAssertion(() => Assert.Equal(12, cut.FindAll("tbody tr").Count), Espera);
             // 14 clients owe; the annulled invoice of 1,800.00 is left out of the total.
@@ -32,6 +35,7 @@ namespace BlazorCrud.Tests
         [Fact]
         public void ClientesDiasAtrasoListaCadaFacturaConDeudaYSusDias()
         {
+            CultureInfo.CurrentCulture = new CultureInfo("es-ES");
             var cut = Render<ClientesDiasAtraso>();
             cut.WaitForAssertion(() => Assert.Equal(12, cut.FindAll("tbody tr").Count), Espera);
 
@@ -51,6 +55,7 @@ namespace BlazorCrud.Tests
         [Fact]
         public void SuplidoresDiasAtrasoListaLasComprasQueDebenConSuTotal()
         {
+            CultureInfo.CurrentCulture = new CultureInfo("es-ES");
             var cut = Render<SuplidoresDiasAtraso>();
             cut.WaitForAssertion(() => Assert.Equal(12, cut.FindAll("tbody tr").Count), Espera);
             Assert.Contains("90.125,00", cut.Markup);
