@@ -49,7 +49,7 @@ namespace BlazorCrud.Client.Componentes
 
 
                     // The list is replaced even when empty or null, so the table switches to the
-                    // no-data message while the totals keep their previous values.
+                    // no-data message and the totals drop to zero.
                     this.ventas = resultado;
 
                     if (ventas != null && ventas.Count > 0)
@@ -80,6 +80,7 @@ namespace BlazorCrud.Client.Componentes
                     }
                     else
                     {
+                        SumaCancelado = SumaPendiente = TotalGeneral = "0.00";
                         Console.WriteLine("No se encontraron datos para el rango de fechas especificado.");
                     }
                 }

@@ -90,6 +90,13 @@ namespace BlazorCrud.Tests
             Assert.All(cut.FindAll("tbody tr td:nth-child(6)"), td => Assert.Equal("8250", td.TextContent));
             Assert.Equal(new[] { "2,950.00", "3,500.00", "6,450.00" },
                 cut.FindAll("input[disabled]").Select(i => i.GetAttribute("value")));
+
+            // A range with no sales leaves no total of the previous one behind.
+            cut.Find("input[type=date]").Change("2026-11-23");
+            cut.FindAll("input[type=date]")[1].Change("2026-11-30");
+            cut.Find("button").Click();
+            cut.WaitForAssertion(() => Assert.Equal(new[] { "0.00", "0.00", "0.00" },
+                cut.FindAll("input[disabled]").Select(i => i.GetAttribute("value"))), Espera);
         }
 
         [Fact]
