@@ -215,10 +215,12 @@ namespace BlazorCrud.Client.Pages
                 // given format before sending it.
                 var imagenCargada = await e.File.RequestImageFileAsync(extensionImagen, 450, 300);
 
-                // The buffer is sized from the resized image's reported size. The 512000 limit
-                // still applies and throws if it is exceeded.
+                // The buffer is sized from the resized image's reported size and filled over as many
+                // reads as the stream needs. The 512000 limit still applies and throws if it is
+                // exceeded.
                 byte[] dataImagen = new byte[imagenCargada.Size];
-                await imagenCargada.OpenReadStream(512000).ReadAsync(dataImagen);
+                using var stream = imagenCargada.OpenReadStream(512000);
+                await stream.ReadExactlyAsync(dataImagen);
 
                 // The data-URL form is kept for display. The DTO below gets the same bytes as bare
                 // base64, without the "data:...;base64," prefix.

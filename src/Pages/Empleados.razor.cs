@@ -199,10 +199,11 @@ namespace BlazorCrud.Client.Pages
                 // given type before it is read.
                 var imagen = await e.File.RequestImageFileAsync(tipo, 450, 300);
 
-                // The buffer is sized to the scaled image, and reading stops with an exception
-                // above 512000 bytes.
+                // The buffer is sized to the scaled image and filled over as many reads as it takes;
+                // reading stops with an exception above 512000 bytes.
                 var buffer = new byte[imagen.Size];
-                await imagen.OpenReadStream(512000).ReadAsync(buffer);
+                using var stream = imagen.OpenReadStream(512000);
+                await stream.ReadExactlyAsync(buffer);
 
                 Imagen64 = $"data:{tipo};base64,{Convert.ToBase64String(buffer)}";
                 // The raw base64 is stored without the data: prefix, because the table and the
