@@ -68,6 +68,8 @@ namespace BlazorCrud.Client.Pages
             btnTexto = "Registrar";
             titulo = "Crear Empleado";
             accion = "crear";
+            // A fresh instance, so no earlier edit's id or data goes out with the new employee.
+            empleado = new EmpleadoDTO();
             mostrarModal = true;
             listaDepartamento = await departamentoService.Lista();
             // New employees default to today's hire date.

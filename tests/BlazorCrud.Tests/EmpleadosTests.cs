@@ -69,6 +69,11 @@ namespace BlazorCrud.Tests
 
             cut.WaitForAssertion(() => Assert.Equal("Laura Editada", Nombres(cut)[0]), Espera);
             Assert.Equal("Laura Editada", (await Servicio<IEmpleadoService>().Buscar(1)).NombreCompleto);
+
+            // Nuevo Empleado after an edit opens an empty form, not the edited employee.
+            cut.Find("a.btn-success").Click();
+            cut.WaitForAssertion(() => Assert.Equal("Crear Empleado", cut.Find(".modal-title").TextContent), Espera);
+            Assert.Null(cut.Find(".modal-body input.form-control").GetAttribute("value"));
         }
 
         [Fact]
