@@ -457,13 +457,13 @@ namespace BlazorCrud.Client.Pages
             catch (Exception ex)
             {
                 Console.WriteLine("Error al enviar pagos: " + ex.Message);
-
+                await Swal.FireAsync("Error", "Ocurrió un error al procesar el pago", SweetAlertIcon.Error);
             }
         }
 
         /// <summary>
         /// Posts a single invoice payment. Both HTTP errors and exceptions are written to the
-        /// console only and never reach the caller.
+        /// console and then thrown to the caller, so no success is shown for a lost payment.
         /// </summary>
         private async Task InsertarPagoEnBD(string FACTURA,string USUARIO ,int COD_DEUDA, decimal MontoaPagar, string Recibo, int Cod_Caja)
         {
@@ -486,11 +486,13 @@ namespace BlazorCrud.Client.Pages
                 else
                 {
                     Console.WriteLine($"Error al insertar pago. Código de estado: {response.StatusCode}");
+                    response.EnsureSuccessStatusCode();
                 }
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Error al insertar el pago: " + ex.Message);
+                throw;
             }
         }
 
@@ -535,10 +537,20 @@ namespace BlazorCrud.Client.Pages
             // IdClie has to be set before the load, because LoadData only queries when it is
             // non-zero.
             IdClie = cliente.CODIGO_CLIE;
-            await ejecutar();
-                            
-            // ejecutar already calls LoadData, so the invoices are requested a second time here.
-            await LoadData();
+            try
+            {
+                await ejecutar();
+
+                // ejecutar already calls LoadData, so the invoices are requested a second time here.
+                await LoadData();
+            }
+            catch (Exception ex)
+            {
+                // A failed load must not leave the previous client's invoices under this client.
+                facturasPendientes = new List<FacturasPendienteDTO>();
+                Console.WriteLine("Error al cargar las facturas: " + ex.Message);
+                await Swal.FireAsync("Error", "Ocurrió un error al cargar las facturas", SweetAlertIcon.Error);
+            }
 
 
             hideModal();

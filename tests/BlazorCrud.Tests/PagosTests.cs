@@ -102,5 +102,35 @@ namespace BlazorCrud.Tests
             Assert.Equal(new[] { ("F-00001", 1500m), ("F-00002", 500m) },
                 (await Servicio<IFacturaService>().ListaDetalle()).Where(d => d.RECIBO == "1003").Select(d => (d.FACTURA, d.MONTO)));
         }
+
+        [Fact]
+        public void ProcesarPagoSinServidorAvisaDelErrorYNoDelExito()
+        {
+            var cut = Abrir();
+            Elegir(cut, "ana m");
+            Distribuir(cut, "2000");
+            Servidor.Dispose();
+
+            cut.FindAll("button").Single(b => b.TextContent.Contains("PROCESAR PAGO")).Click();
+
+            cut.WaitForAssertion(() => JSInterop.VerifyInvoke("Swal.fire"), Espera);
+            JSInterop.VerifyNotInvoke("alerta4");
+        }
+
+        [Fact]
+        public void ElegirClienteSinServidorAvisaYNoDejaLasFacturasDelAnterior()
+        {
+            var cut = Abrir();
+            Elegir(cut, "ana m");
+            cut.FindAll("button").Single(b => b.TextContent == "Buscar Cliente").Click();
+            cut.WaitForAssertion(() => Assert.Equal(12, cut.FindAll(".modal td.btn").Count), Espera);
+            Servidor.Dispose();
+
+            cut.FindAll(".modal td.btn")[1].Click();
+
+            cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal")), Espera);
+            JSInterop.VerifyInvoke("Swal.fire");
+            Assert.Empty(cut.FindAll("table.table-bordered tbody tr"));
+        }
     }
 }
