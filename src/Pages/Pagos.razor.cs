@@ -562,7 +562,7 @@ namespace BlazorCrud.Client.Pages
         /// paying each in full while the money lasts and the first one it cannot cover in part.
         /// Example: debts 100, 50 and 80 with 170 entered give 100, 50 and 20, and the concept
         /// becomes "Saldo de las Facturas: A , B Pago parcial a la factura: C". Invoices after the
-        /// partial one are not touched and keep their current MontoAPagar.
+        /// partial one get 0, so nothing from an earlier distribution is left on them.
         /// </summary>
         private async void DistribuirPago()
         {
@@ -578,8 +578,8 @@ namespace BlazorCrud.Client.Pages
 
             // NumberStyles.Any with the invariant culture takes the dot as the decimal mark and
             // the comma as a group separator, so "1,250.50" reads as 1250.50 while "1250,50" reads
-            // as 125050.
-            if (!decimal.TryParse(pago.InformacionAdicional, NumberStyles.Any, CultureInfo.InvariantCulture, out montoDisponible))
+            // as 125050. A negative amount is not valid either.
+            if (!decimal.TryParse(pago.InformacionAdicional, NumberStyles.Any, CultureInfo.InvariantCulture, out montoDisponible) || montoDisponible < 0)
             {
                 await JSRuntime.InvokeVoidAsync("alerta3");
                 return;
@@ -592,7 +592,7 @@ namespace BlazorCrud.Client.Pages
             string concepto = "";
             bool conceptoAgregado = false;
 
-          
+                facturasPendientes.ForEach(f => f.MontoAPagar = 0);
           
                 foreach (var factura in facturasPendientes)
                 {
@@ -633,7 +633,7 @@ namespace BlazorCrud.Client.Pages
                     }
 
                     // Stops once the money is used up exactly by a full payment, so the following
-                    // invoices keep their current MontoAPagar.
+                    // invoices keep the 0 set above.
                     if (montoDisponible == 0)
                     {
                         break;

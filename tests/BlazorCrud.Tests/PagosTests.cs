@@ -65,6 +65,10 @@ namespace BlazorCrud.Tests
             Distribuir(cut, "3200");
             cut.WaitForAssertion(() => Assert.Equal(new[] { "1,500.00", "1,700.00" }, Columna(cut, 4)), Espera);
             Assert.Equal("Saldo de las Facturas: F-00001 , F-00002", cut.Find("#concepto").GetAttribute("value"));
+
+            // A smaller amount afterwards takes back what the larger one put on later invoices.
+            Distribuir(cut, "1000");
+            cut.WaitForAssertion(() => Assert.Equal(new[] { "1,000.00", "0.00" }, Columna(cut, 4)), Espera);
         }
 
         [Fact]
