@@ -20,7 +20,7 @@ namespace BlazorCrud.Client.Componentes
     [Authorize(Roles = "Administrador")]
     public partial class BuscarClientes
     {
-        private List<ClienteDTO> listaDepartamento = new List<ClienteDTO>();
+        private List<ClienteDTO> listaClientes = new List<ClienteDTO>();
         private List<ClienteDTO> filteredClients = new List<ClienteDTO>();
         private string filtro = "";
 
@@ -58,7 +58,7 @@ namespace BlazorCrud.Client.Componentes
 
         private async Task CargarListaClientes()
         {
-            listaDepartamento = await lsClientes.Lista();
+            listaClientes = await lsClientes.Lista();
             // Builds the first page once the list has loaded.
             UpdateFilteredClients();
         }
@@ -76,7 +76,7 @@ namespace BlazorCrud.Client.Componentes
         {
             // Filters first and then skips (currentPage - 1) * pageSize rows. Example: page 3
             // skips 24 and takes at most 12.
-            filteredClients = listaDepartamento
+            filteredClients = listaClientes
                 .Where(c => string.IsNullOrEmpty(filtro) || c.NOMBRES.Contains(filtro, StringComparison.OrdinalIgnoreCase))
                 .Skip((currentPage - 1) * pageSize)
                 .Take(pageSize)
@@ -85,10 +85,10 @@ namespace BlazorCrud.Client.Componentes
             // Counts every match over the whole list, not just the current page, so NextPage and
             // the Siguiente button can stop at the last page. Example: 30 matches with pageSize 12
             // gives Ceiling(30/12) = 3 pages.
-            totalItems = listaDepartamento.Count(c => string.IsNullOrEmpty(filtro) || c.NOMBRES.Contains(filtro, StringComparison.OrdinalIgnoreCase));
+            totalItems = listaClientes.Count(c => string.IsNullOrEmpty(filtro) || c.NOMBRES.Contains(filtro, StringComparison.OrdinalIgnoreCase));
             // Sums the debt of every loaded client, whatever the filter, so the total stays the
             // same while searching.
-            totalDeudaTotal = listaDepartamento.Sum(c => c.TOTAL_DEUDA);
+            totalDeudaTotal = listaClientes.Sum(c => c.TOTAL_DEUDA);
         }
 
         private void PreviousPage()
@@ -125,7 +125,7 @@ namespace BlazorCrud.Client.Componentes
         {
             Console.WriteLine("Generating report of clients with pending debts...");
 
-            foreach (var cliente in listaDepartamento)
+            foreach (var cliente in listaClientes)
             {
                 Console.WriteLine($"Cliente: {cliente.NOMBRES}, Deuda: {cliente.TOTAL_DEUDA}");
             }

@@ -26,7 +26,7 @@ namespace BlazorCrud.Client.Componentes
         [Inject] private SweetAlertService Swal { get; set; }
         [Inject] private IJSRuntime JSRuntime { get; set; }
 
-        List<ClienteDTO> listaDepartamento = new List<ClienteDTO>();
+        List<ClienteDTO> listaClientes = new List<ClienteDTO>();
         List<ClienteDTO> filteredClients = new List<ClienteDTO>();
         string filtro = "";
         int pageSize = 12;
@@ -189,7 +189,7 @@ namespace BlazorCrud.Client.Componentes
 
         private async Task CargarListaClientes()
         {
-            listaDepartamento = await lsClientes.Lista();
+            listaClientes = await lsClientes.Lista();
             UpdateFilteredClients();
         }
 
@@ -207,7 +207,7 @@ namespace BlazorCrud.Client.Componentes
             // The filter must run before Skip/Take. Otherwise a search would page through the
             // unfiltered list and show the wrong rows. With pageSize 12, page 3 skips 24 matches
             // and shows matches 25 to 36.
-            filteredClients = listaDepartamento
+            filteredClients = listaClientes
                 .Where(c => string.IsNullOrEmpty(filtro) || c.NOMBRES.Contains(filtro, StringComparison.OrdinalIgnoreCase))
                 .Skip((currentPage - 1) * pageSize)
                 .Take(pageSize)
@@ -215,10 +215,10 @@ namespace BlazorCrud.Client.Componentes
 
             // The predicate here must stay identical to the one above, because totalItems decides
             // whether "Siguiente" is shown. An empty or null filter matches every client.
-            totalItems = listaDepartamento.Count(c => string.IsNullOrEmpty(filtro) || c.NOMBRES.Contains(filtro, StringComparison.OrdinalIgnoreCase));
+            totalItems = listaClientes.Count(c => string.IsNullOrEmpty(filtro) || c.NOMBRES.Contains(filtro, StringComparison.OrdinalIgnoreCase));
             // The total sums every loaded client, not only the filtered ones, so typing in the
             // search box never changes the displayed debt.
-            totalDeudaTotal = listaDepartamento.Sum(c => c.TOTAL_DEUDA);
+            totalDeudaTotal = listaClientes.Sum(c => c.TOTAL_DEUDA);
         }
 
         private void PreviousPage()
@@ -256,7 +256,7 @@ namespace BlazorCrud.Client.Componentes
         public async Task GenerarReporteClien()
         {
             Console.WriteLine("Generando Reporte de Clientes con Deudas Pendientes...");
-            foreach (var cliente in listaDepartamento)
+            foreach (var cliente in listaClientes)
             {
                 Console.WriteLine($"Cliente: {cliente.NOMBRES}, Deuda: {cliente.TOTAL_DEUDA}");
             }

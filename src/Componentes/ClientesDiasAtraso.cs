@@ -26,7 +26,7 @@ namespace BlazorCrud.Client.Componentes
         [Inject] private SweetAlertService Swal { get; set; }
         [Inject] private IJSRuntime JSRuntime { get; set; }
 
-        List<ClienteDTOdias> listaDepartamento = new List<ClienteDTOdias>();
+        List<ClienteDTOdias> listaClientes = new List<ClienteDTOdias>();
         List<ClienteDTOdias> filteredClients = new List<ClienteDTOdias>();
         string filtro = "";
         int pageSize = 12;
@@ -199,7 +199,7 @@ namespace BlazorCrud.Client.Componentes
 
         private async Task CargarListaClientes()
         {
-            listaDepartamento = await lsClientes.Listadias();
+            listaClientes = await lsClientes.Listadias();
             UpdateFilteredClients();
         }
 
@@ -216,7 +216,7 @@ namespace BlazorCrud.Client.Componentes
         {
             // The search filter is applied before Skip/Take so that pages count only matching
             // invoices. With pageSize 12, page 2 shows matches 13 to 24.
-            filteredClients = listaDepartamento
+            filteredClients = listaClientes
                 .Where(c => string.IsNullOrEmpty(filtro) || c.NOMBRES.Contains(filtro, StringComparison.OrdinalIgnoreCase))
                 .Skip((currentPage - 1) * pageSize)
                 .Take(pageSize)
@@ -224,10 +224,10 @@ namespace BlazorCrud.Client.Componentes
 
             // This must keep the same predicate as the page query, because it drives the
             // "Siguiente" check below. One client with several invoices counts once per invoice.
-            totalItems = listaDepartamento.Count(c => string.IsNullOrEmpty(filtro) || c.NOMBRES.Contains(filtro, StringComparison.OrdinalIgnoreCase));
+            totalItems = listaClientes.Count(c => string.IsNullOrEmpty(filtro) || c.NOMBRES.Contains(filtro, StringComparison.OrdinalIgnoreCase));
             // The total sums MONTO over every loaded invoice regardless of the search filter. The
             // page never renders it; only the console report uses it.
-            totalDeudaTotal = listaDepartamento.Sum(c => c.MONTO);
+            totalDeudaTotal = listaClientes.Sum(c => c.MONTO);
         }
 
         private void PreviousPage()
@@ -265,7 +265,7 @@ namespace BlazorCrud.Client.Componentes
         public async Task GenerarReporteClien()
         {
             Console.WriteLine("Generando Reporte de Clientes con Deudas Pendientes...");
-            foreach (var cliente in listaDepartamento)
+            foreach (var cliente in listaClientes)
             {
                 Console.WriteLine($"Cliente: {cliente.NOMBRES}, Deuda: {cliente.MONTO}");
             }

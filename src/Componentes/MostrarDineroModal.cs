@@ -20,7 +20,7 @@ namespace BlazorCrud.Client.Componentes
 
     public class MostrarDineroModal : ComponentBase
     {
-        [Inject] private IDineroService lsClientes { get; set; }
+        [Inject] private IDineroService lsDinero { get; set; }
         [Inject] private NavigationManager navegacion { get; set; }
 
         [Inject] private IDepartamentoService departamentoService { get; set; }
@@ -112,7 +112,7 @@ namespace BlazorCrud.Client.Componentes
         /// </summary>
         protected override async Task OnInitializedAsync()
         {
-            await CargarListaClientes();
+            await CargarListaDinero();
 
             showModal = true;
         }
@@ -122,9 +122,9 @@ namespace BlazorCrud.Client.Componentes
                 navegacion.NavigateTo("/Index");
            
         }
-        private async Task CargarListaClientes()
+        private async Task CargarListaDinero()
         {
-            listaDinero = await lsClientes.Lista();
+            listaDinero = await lsDinero.Lista();
 
         }
 

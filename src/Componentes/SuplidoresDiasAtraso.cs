@@ -34,8 +34,8 @@ namespace BlazorCrud.Client.Componentes
         [Inject] private IJSRuntime JSRuntime { get; set; }
 
         private decimal totalDeudaTotal;
-        List<SuplidoresDTO> listaDepartamento = new List<SuplidoresDTO>();
-        private List<SuplidoresDTO> filteredClients = new List<SuplidoresDTO>();
+        List<SuplidoresDTO> listaSuplidores = new List<SuplidoresDTO>();
+        private List<SuplidoresDTO> filteredSuplidores = new List<SuplidoresDTO>();
         private string filtro = "";
         private int pageSize = 12; // Número de filas por página
         private int currentPage = 1;
@@ -67,7 +67,7 @@ namespace BlazorCrud.Client.Componentes
 
             builder.OpenElement(5, "input");
             builder.AddAttribute(6, "type", "text");
-            builder.AddAttribute(7, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, BuscarClientes));
+            builder.AddAttribute(7, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, BuscarSuplidores));
             builder.AddAttribute(8, "placeholder", "Buscar por nombre");
             builder.AddAttribute(9, "class", "search-input");
             // Two-way binding on filtro: "oninput" filters on every keystroke, while "onchange"
@@ -91,7 +91,7 @@ namespace BlazorCrud.Client.Componentes
             builder.AddAttribute(19, "class", "excel-table");
             builder.AddMarkupContent(20, EncabezadoTabla);
             builder.OpenElement(21, "tbody");
-            foreach (var suplidor in filteredClients)
+            foreach (var suplidor in filteredSuplidores)
             {
                 builder.OpenElement(22, "tr");
                 // Each cell uses three sequence numbers (td, style, content), so the fixed starts
@@ -156,12 +156,12 @@ namespace BlazorCrud.Client.Componentes
         {
 
 
-            await CargarListaClientes();
+            await CargarListaSuplidores();
         }
-        private async Task CargarListaClientes()
+        private async Task CargarListaSuplidores()
         {
             // Assumes the service returns a list; filtering then indexes it straight away.
-            listaDepartamento = await lsClientes.ListaSuplidores();
+            listaSuplidores = await lsClientes.ListaSuplidores();
             UpdateFilteredClients();
         }
         public async Task GenerarReporteClien()
@@ -170,7 +170,7 @@ namespace BlazorCrud.Client.Componentes
             Console.WriteLine("Generando Reporte de Clientes con Deudas Pendientes...");
 
             // Iteramos a través de la lista de datos recibida del servidor y generamos el reporte
-            foreach (var cliente in listaDepartamento)
+            foreach (var cliente in listaSuplidores)
             {
                 Console.WriteLine($"Cliente: {cliente.NOMBRE}, Deuda: {cliente.DEUDA}");
             }
@@ -184,7 +184,7 @@ namespace BlazorCrud.Client.Componentes
         /// Back to page 1 on each search, otherwise a narrower result could leave currentPage past
         /// the last page and show an empty table.
         /// </summary>
-        void BuscarClientes(ChangeEventArgs e)
+        void BuscarSuplidores(ChangeEventArgs e)
         {
             filtro = e.Value.ToString();
             currentPage = 1; // Reiniciar la paginación al buscar
@@ -195,13 +195,13 @@ namespace BlazorCrud.Client.Componentes
         {
             // An empty filter keeps every row. A row with a null NOMBRE would throw once a filter
             // is typed.
-            var filtrados = listaDepartamento
+            var filtrados = listaSuplidores
                 .Where(c => string.IsNullOrEmpty(filtro) || c.NOMBRE.Contains(filtro, StringComparison.OrdinalIgnoreCase))
                 .ToList();
 
             // Only the current page is kept for rendering; the full filtered count is stored
             // separately so the paging buttons know how far to go.
-            filteredClients = filtrados
+            filteredSuplidores = filtrados
                 .Skip((currentPage - 1) * pageSize)
                 .Take(pageSize)
                 .ToList();
@@ -210,7 +210,7 @@ namespace BlazorCrud.Client.Componentes
             totalItems = filtrados.Count;
 
             // Calcula el total de la deuda total
-            totalDeudaTotal = listaDepartamento.Sum(c => c.DEUDA);
+            totalDeudaTotal = listaSuplidores.Sum(c => c.DEUDA);
         }
 
 
