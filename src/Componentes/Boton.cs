@@ -21,12 +21,12 @@ namespace BlazorCrud.Client.Componentes
             builder.AddAttribute(1, "class", "btn btn-success mt-4");
             // The button's only effect is a console line. In WebAssembly that line goes to the
             // browser console.
-            builder.AddAttribute(2, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, MiMetodo));
+            builder.AddAttribute(2, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, EscribirClicEnConsola));
             builder.AddContent(3, "Haz clic Aqui");
             builder.CloseElement();
         }
 
-        private void MiMetodo()
+        private void EscribirClicEnConsola()
         {
             Console.WriteLine("Se hizo clic en el botón del componente");
         }

@@ -51,7 +51,7 @@ namespace BlazorCrud.Client.Componentes
             {
                 OnClienteSeleccionado?.Invoke(clienteSeleccionado);
                 // Runs only when a client is found, after the parent has received it.
-                SomeMethodToCloseModal();
+                CerrarModal();
             }
         }
 
@@ -115,7 +115,7 @@ namespace BlazorCrud.Client.Componentes
             currentPage = page;
             UpdateFilteredClients();
         }
-        private void SomeMethodToCloseModal()
+        private void CerrarModal()
         {
             // Invocar el método del padre para ocultar el modal
             HideModal.InvokeAsync();

@@ -404,7 +404,7 @@ namespace BlazorCrud.Client.Pages
         }
 
 
-        private async Task NuevoMetodo()
+        private async Task ExportarTablaExcel()
         {
             await Js.InvokeVoidAsync("exportToExcel", "Listado " + DateTime.Now.ToString("dd-MM-yyyy"));
 

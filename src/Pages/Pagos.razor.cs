@@ -43,7 +43,7 @@ namespace BlazorCrud.Client.Pages
         public int IdClie { get; set; }
         public string USUARIO { get; set; }
 
-        private bool hideFechaColumn = true;
+        private bool hideCodDeudaColumn = true;
         Pago pago = new Pago { Fecha = DateTime.Now };
 
         List<FacturasPendienteDTO>? facturasPendientes = new List<FacturasPendienteDTO>();
@@ -260,9 +260,9 @@ namespace BlazorCrud.Client.Pages
                 builder.OpenElement(89, "thead");
                 builder.OpenElement(90, "tr");
                 builder.AddMarkupContent(91, "<th>FACTURA</th>");
-                // hideFechaColumn starts as true, so the COD_DEUDA header and cells are left out,
+                // hideCodDeudaColumn starts as true, so the COD_DEUDA header and cells are left out,
                 // and both checks must match to keep the columns aligned.
-                if (!hideFechaColumn)
+                if (!hideCodDeudaColumn)
                 {
                     builder.AddMarkupContent(92, "<th>COD_DEUDA</th>");
                 }
@@ -280,7 +280,7 @@ namespace BlazorCrud.Client.Pages
                     builder.OpenElement(99, "td");
                     builder.AddContent(100, factura.FACTURA);
                     builder.CloseElement();
-                    if (!hideFechaColumn)
+                    if (!hideCodDeudaColumn)
                     {
                         builder.OpenElement(101, "td");
                         builder.AddContent(102, factura.COD_DEUDA);
