@@ -72,8 +72,8 @@ namespace BlazorCrud.Client.Componentes
             builder.AddAttribute(9, "class", "search-input");
             // Two-way binding on filtro: "oninput" filters on every keystroke, while "onchange"
             // only writes the value back when the field loses focus.
-            builder.AddAttribute(10, "value", BindConverter.FormatValue(filtro, (CultureInfo)null));
-            builder.AddAttribute(11, "onchange", EventCallback.Factory.CreateBinder(this, valor => filtro = valor, filtro, (CultureInfo)null));
+            builder.AddAttribute(10, "value", BindConverter.FormatValue(filtro));
+            builder.AddAttribute(11, "onchange", EventCallback.Factory.CreateBinder(this, valor => filtro = valor, filtro));
             builder.SetUpdatesAttributeName("value");
             builder.CloseElement();
 

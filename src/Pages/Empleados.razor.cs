@@ -302,8 +302,7 @@ namespace BlazorCrud.Client.Pages
 
         private async Task ObtenerInnerText()
         {
-            string texto = await Js.InvokeAsync<string>("obtenerInnerText", "encabezado");
-            innerText = texto;
+            innerText = await Js.InvokeAsync<string>("obtenerInnerText", "encabezado");
         }
 
 

@@ -7,7 +7,6 @@ using HttpClient = System.Net.Http.HttpClient;
 
 using Newtonsoft.Json.Serialization;
 using CsvHelper;
-using BlazorCrud.Shared;
 
 namespace BlazorCrud.Client.Services
 
